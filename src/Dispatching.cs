@@ -1,13 +1,12 @@
 using System.Collections.Concurrent;
 using FenneTec.Runtime.AtomicProcessing.Pipeline;
-using FenneTec.Runtime.AtomicProcessing.Pipeline.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace FenneTec.Runtime.AtomicProcessing;
 
 public static class ImmediateDispatchingPipelineHandlerRuntimeExtensions
 {
-    public static IDispatchMessages GetDispatcher(this HandlerRuntime runtime, ImmediateDispatchingPipelineConfiguration extensionPoint)
+    public static IDispatchMessages GetDispatcher(HandlerRuntime runtime, ImmediateDispatchingPipelineConfiguration extensionPoint)
         => new Dispatcher(extensionPoint.BuildServiceProvider().GetService<DispatchingPipeline>()!);
 }
 
@@ -21,7 +20,7 @@ public class RoutingExtensionPoint : ImmediateDispatchingPipelineConfigurationEx
 
 public static class RoutingExtensions
 {
-    public static ImmediateDispatchingPipelineConfiguration UseRoutingStrategy(this ImmediateDispatchingPipelineConfiguration configuration, IRoutingStrategy routingStrategy)
+    public static ImmediateDispatchingPipelineConfiguration UseRoutingStrategy(ImmediateDispatchingPipelineConfiguration configuration, IRoutingStrategy routingStrategy)
     {
         // Each routing call adds another IRoutingStrategy registration rather than replacing
         // earlier ones; GetServices returns all of them in registration order.
@@ -30,7 +29,7 @@ public static class RoutingExtensions
         return configuration;
     }
 
-    public static ImmediateDispatchingPipelineConfiguration RouteMessagesOfType<T>(this ImmediateDispatchingPipelineConfiguration configuration, Func<RoutingExtensionPoint, IDestination> destinationResolver)
+    public static ImmediateDispatchingPipelineConfiguration RouteMessagesOfType<T>(ImmediateDispatchingPipelineConfiguration configuration, Func<RoutingExtensionPoint, IDestination> destinationResolver)
     {
         // The destination resolver runs once, here at configuration time, not per message; the
         // resulting destination is fixed for this strategy.
@@ -39,7 +38,7 @@ public static class RoutingExtensions
         return configuration;
     }
 
-    public static ImmediateDispatchingPipelineConfiguration RouteMessagesFromAssembly(this ImmediateDispatchingPipelineConfiguration configuration, System.Reflection.Assembly assembly, Func<RoutingExtensionPoint, IDestination> destinationResolver)
+    public static ImmediateDispatchingPipelineConfiguration RouteMessagesFromAssembly(ImmediateDispatchingPipelineConfiguration configuration, System.Reflection.Assembly assembly, Func<RoutingExtensionPoint, IDestination> destinationResolver)
     {
         // Matches messages by the assembly given here, with the destination resolved once,
         // immediately.
@@ -48,7 +47,7 @@ public static class RoutingExtensions
         return configuration;
     }
 
-    public static ImmediateDispatchingPipelineConfiguration RouteMessages(this ImmediateDispatchingPipelineConfiguration configuration, Func<RoutingExtensionPoint, IDestination> destinationResolver)
+    public static ImmediateDispatchingPipelineConfiguration RouteMessages(ImmediateDispatchingPipelineConfiguration configuration, Func<RoutingExtensionPoint, IDestination> destinationResolver)
     {
         // Routes every message to one destination, registered alongside any type- or
         // assembly-based strategies.
@@ -60,12 +59,12 @@ public static class RoutingExtensions
 
 public interface IWrapEnvelopes
 {
-    void Wrap(SerializationContext context);
+    WrappingOperation Wrap(WrappingOperation toWrap);
 }
 
 public static class WrappingExtensions
 {
-    public static ImmediateDispatchingPipelineConfiguration WrapEnvelopesWith(this ImmediateDispatchingPipelineConfiguration configuration, IWrapEnvelopes wrapEnvelopes)
+    public static ImmediateDispatchingPipelineConfiguration WrapEnvelopesWith(ImmediateDispatchingPipelineConfiguration configuration, IWrapEnvelopes wrapEnvelopes)
     {
         // Registering a second wrapper adds to the first; resolving a single IWrapEnvelopes
         // returns the last one registered.
@@ -77,7 +76,7 @@ public static class WrappingExtensions
 
 public static class SerializationExtensions
 {
-    public static ImmediateDispatchingPipelineConfiguration SerializeMessagesWith(this ImmediateDispatchingPipelineConfiguration configuration, ISerializeMessages serializeMessages)
+    public static ImmediateDispatchingPipelineConfiguration SerializeMessagesWith(ImmediateDispatchingPipelineConfiguration configuration, ISerializeMessages serializeMessages)
     {
         configuration.ServiceCollection.AddSingleton(serializeMessages);
         return configuration;
@@ -89,9 +88,9 @@ public static class TypeEmbeddingExtensions
     /// <summary>
     /// Shorthand for EmbedMessageTypesWith using DontEmbedMessageTypes.
     /// </summary>
-    public static ImmediateDispatchingPipelineConfiguration DontEmbedMessageTypes(this ImmediateDispatchingPipelineConfiguration configuration) => configuration.EmbedMessageTypesWith(new DontEmbedMessageTypes());
+    public static ImmediateDispatchingPipelineConfiguration DontEmbedMessageTypes(ImmediateDispatchingPipelineConfiguration configuration) => configuration.EmbedMessageTypesWith(new DontEmbedMessageTypes());
 
-    public static ImmediateDispatchingPipelineConfiguration EmbedMessageTypesWith(this ImmediateDispatchingPipelineConfiguration configuration, IEmbedMessageTypes embedTypes)
+    public static ImmediateDispatchingPipelineConfiguration EmbedMessageTypesWith(ImmediateDispatchingPipelineConfiguration configuration, IEmbedMessageTypes embedTypes)
     {
         // As with the other settings, a later call wins when a single IEmbedMessageTypes is
         // resolved.

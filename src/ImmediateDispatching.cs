@@ -39,6 +39,37 @@ public class ImmediateDispatchingPipelineConfiguration : SettingsRoot
     /// </summary>
     internal IServiceCollection? _parentServiceCollection;
 
+    /// <summary>
+    /// Creates the configuration of a pipeline with the default sections, type embedding and
+    /// wrapping, and registers the pipeline with the root so that the runtime starts it.
+    /// </summary>
+    /// <param name="name">Name of the pipeline.</param>
+    /// <param name="configurationRoot">The root configuration the pipeline belongs to.</param>
+    public ImmediateDispatchingPipelineConfiguration(string name, ConfigurationRoot configurationRoot) : base(configurationRoot.Settings)
+    {
+        ConfigurationRoot = configurationRoot;
+        PipelineSections = new PipelineSections
+        {
+            typeof(EmbedMessageType),
+            typeof(SerializeMessages),
+            typeof(WrapEnvelopes),
+            typeof(RouteMessages),
+            typeof(InvokeSenders),
+        };
+        foreach (var section in PipelineSections)
+        {
+            ServiceCollection.AddSingleton(section.Type);
+        }
+
+        ServiceCollection.AddSingleton<SenderCache>();
+        ServiceCollection.AddSingleton<IEmbedMessageTypes, EmbedMessageTypeNameInHeader>();
+        ServiceCollection.AddSingleton<IWrapEnvelopes, NoWrapping>();
+
+        var pipeline = new DispatchingPipeline(name, this);
+        ServiceCollection.AddSingleton(pipeline);
+        configurationRoot.ServiceCollection.AddSingleton<IPipeline>(pipeline);
+    }
+
     internal IServiceCollection ServiceCollection { get; private set; } = new ServiceCollection();
 
     internal ConfigurationRoot ConfigurationRoot { get; private set; }

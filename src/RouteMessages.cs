@@ -1,5 +1,4 @@
 using FenneTec.Runtime.AtomicProcessing.Pipeline;
-using FenneTec.Runtime.AtomicProcessing.Pipeline.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 
 // ReSharper disable once CheckNamespace

@@ -1,0 +1,8 @@
+namespace FenneTec.Runtime.AtomicProcessing.Pipeline;
+
+/// <summary>
+/// Marks a section of a pipeline.
+/// </summary>
+public interface IPipelineSection
+{
+}
