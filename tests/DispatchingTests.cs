@@ -121,13 +121,7 @@ public class DispatchingTests
     [Fact]
     public async Task DispatchingNeedsAStartedRuntime()
     {
-        var root = new ConfigurationRoot();
-        var sender = new RecordingSender();
-        root.ServiceCollection.AddSingleton<ISendMessagesTo<Destination>>(sender);
-        var configuration = new ImmediateDispatchingPipelineConfiguration("dispatch", root)
-            .SerializeMessagesWith(new ToStringSerializer())
-            .RouteMessages(_ => A);
-        var runtime = new HandlerRuntime(root);
+        var (runtime, configuration, sender) = Configure(c => c.RouteMessages(_ => A));
 
         await Assert.ThrowsAsync<InvalidOperationException>(() => runtime.GetDispatcher(configuration).Dispatch(new Ping("early")));
 
@@ -141,20 +135,12 @@ public class DispatchingTests
     [Fact]
     public async Task SenderIsResolvedOncePerDestination()
     {
-        var resolved = 0;
-        var sender = new RecordingSender();
-        var (dispatcher, _) = await Start(
-            c => c.RouteMessages(_ => A),
-            services => services.AddTransient<ISendMessagesTo<Destination>>(_ =>
-            {
-                resolved++;
-                return sender;
-            }));
+        var (dispatcher, sender) = await Start(c => c.RouteMessages(_ => A));
 
         await dispatcher.Dispatch(new Ping("1"));
         await dispatcher.Dispatch(new Ping("2"));
 
-        Assert.Equal(1, resolved);
+        Assert.Equal(1, sender.Resolved);
         Assert.Equal(2, sender.Calls.Count);
     }
 
@@ -168,24 +154,25 @@ public class DispatchingTests
         Assert.True(Assert.Single(Assert.Single(sender.Calls).Operations).Message.Body.IsEmpty);
     }
 
-    private static async Task<(IDispatchMessages Dispatcher, RecordingSender Sender)> Start(
-        Func<ImmediateDispatchingPipelineConfiguration, ImmediateDispatchingPipelineConfiguration> configure,
-        Action<IServiceCollection>? registerSender = null)
+    private static (HandlerRuntime Runtime, ImmediateDispatchingPipelineConfiguration Configuration, RecordingSender Sender) Configure(
+        Func<ImmediateDispatchingPipelineConfiguration, ImmediateDispatchingPipelineConfiguration> configure)
     {
         var root = new ConfigurationRoot();
         var sender = new RecordingSender();
-        if (registerSender is null)
+        root.ServiceCollection.AddTransient<ISendMessagesTo<Destination>>(_ =>
         {
-            root.ServiceCollection.AddSingleton<ISendMessagesTo<Destination>>(sender);
-        }
-        else
-        {
-            registerSender(root.ServiceCollection);
-        }
-
+            sender.Resolved++;
+            return sender;
+        });
         var configuration = configure(new ImmediateDispatchingPipelineConfiguration("dispatch", root)
             .SerializeMessagesWith(new ToStringSerializer()));
-        var runtime = new HandlerRuntime(root);
+        return (new HandlerRuntime(root), configuration, sender);
+    }
+
+    private static async Task<(IDispatchMessages Dispatcher, RecordingSender Sender)> Start(
+        Func<ImmediateDispatchingPipelineConfiguration, ImmediateDispatchingPipelineConfiguration> configure)
+    {
+        var (runtime, configuration, sender) = Configure(configure);
         await runtime.Start();
         return (runtime.GetDispatcher(configuration), sender);
     }
@@ -200,6 +187,8 @@ public class DispatchingTests
 
     private class RecordingSender : ISendMessagesTo<Destination>
     {
+        public int Resolved { get; set; }
+
         public List<(IDestination Destination, RoutingOperation[] Operations, AtomicContext AtomicContext)> Calls { get; } = new();
 
         public Task SendAsync(IDestination destination, IEnumerable<RoutingOperation> routingOperations, AtomicContext AtomicContext)
