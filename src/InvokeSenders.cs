@@ -30,18 +30,19 @@ internal class InvokeSenders : PipelineSection<RoutingContext>
 
         foreach (var destination in destinations)
         {
-            // A sender is resolved once for each destination instance, and null is cached if none
-            // is registered.
+            // A sender is resolved once for each destination instance; if none is registered, the
+            // send fails and nothing is cached.
             var sender = _senders.GetOrAdd(destination, d =>
             {
                 // The destination's runtime type chooses the sender; a destination of type X is
                 // served by ISendMessagesTo<X>.
                 var actualDestinationType = destination.GetType();
                 var interfaceType = GetInterfaceType(actualDestinationType);
-                return (ISendMessages)_serviceProvider.GetService(interfaceType);
+                return (ISendMessages)_serviceProvider.GetService(interfaceType)
+                    ?? throw new InvalidOperationException($"No sender is registered for destination type {actualDestinationType}.");
             });
             // Destinations are sent one after another, not in parallel.
-            var messages = context.RoutingOperations.Where(r => r.Destination.Equals(destination));
+            var messages = context.RoutingOperations.Where(r => destination.Equals(r.Destination));
             await sender.SendAsync(destination, messages, context.AtomicContext).ConfigureAwait(false);
         }
 

@@ -44,6 +44,10 @@ public class DispatchingTests
         Assert.All(received, o => Assert.Equal("t1", o.Headers["Tenant"]));
         Assert.Equal(new[] { "Ping", "Ping", "Pong" }, received.Select(o => o.Headers["FenneTec.Type"]));
         Assert.Equal(new[] { "Tenant" }, headers.Keys);
+
+        var (nullRoute, nullRouteSender) = await Start(c => c.RouteMessagesOfType<Ping>(_ => null!).RouteMessagesOfType<Pong>(_ => B));
+        await nullRoute.Dispatch(new object[] { new Ping("1"), new Pong("2") });
+        Assert.Equal(B, Assert.Single(nullRouteSender.Calls).Destination);
     }
 
     [Fact]
