@@ -18,7 +18,7 @@ public static class Routing
         this ImmediateDispatchingPipelineConfiguration configuration,
         IRoutingStrategy routingStrategy)
     {
-        // The strategy is registered as a singleton of its runtime type, not as IRoutingStrategy.
+        // The strategy is registered as a singleton IRoutingStrategy, beside the others.
         configuration.ServiceCollection.AddSingleton(routingStrategy);
         return configuration;
     }

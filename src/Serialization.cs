@@ -14,8 +14,7 @@ public static class Serialization
     /// <param name="serializeMessages">Message serializer to use.</param>
     public static ImmediateDispatchingPipelineConfiguration SerializeMessagesWith(this ImmediateDispatchingPipelineConfiguration configuration, ISerializeMessages serializeMessages)
     {
-        // Registered as the instance's runtime type, so requests for ISerializeMessages may not
-        // resolve to it.
+        // Registered as ISerializeMessages, the parameter's type; the last one registered is used.
         configuration.ServiceCollection.AddSingleton(serializeMessages);
         return configuration;
     }

@@ -24,7 +24,7 @@ public static class TypeEmbedding
     /// <param name="embedTypes">Mechanism for embedding types.</param>
     public static ImmediateDispatchingPipelineConfiguration EmbedMessageTypesWith(this ImmediateDispatchingPipelineConfiguration configuration, IEmbedMessageTypes embedTypes)
     {
-        // Registered under the concrete runtime type, not under IEmbedMessageTypes.
+        // Registered as IEmbedMessageTypes, the parameter's type; the last one registered is used.
         configuration.ServiceCollection.AddSingleton(embedTypes);
         return configuration;
     }

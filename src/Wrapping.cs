@@ -14,7 +14,7 @@ public static class Wrapping
     /// <param name="wrapEnvelopes">Envelope wrapping implementation to use.</param>
     public static ImmediateDispatchingPipelineConfiguration WrapEnvelopesWith(this ImmediateDispatchingPipelineConfiguration configuration, IWrapEnvelopes wrapEnvelopes)
     {
-        // Registered as the runtime type of the given instance.
+        // Registered as IWrapEnvelopes, the parameter's type; the last one registered is used.
         configuration.ServiceCollection.AddSingleton(wrapEnvelopes);
         return configuration;
     }
