@@ -81,10 +81,7 @@ internal class DispatchingPipeline : IPipeline
         {
             if (context is DispatchContext dispatchContext)
             {
-                if (dispatchContext is not null)
-                {
-                    return Entrypoint(dispatchContext);
-                }
+                return Entrypoint(dispatchContext);
             }
         }
 

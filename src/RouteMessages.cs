@@ -19,14 +19,13 @@ internal class RouteMessages : IPipelineSection<SerializationContext, RoutingCon
 
         var routingOperations = new List<RoutingOperation>();
 
-        // Process serialization results directly to determine routes
-        foreach (var operation in context.SerializationOperations) // Use typed serialization results
+        foreach (var operation in context.SerializationOperations)
         {
             foreach (var strategy in routingStrategies)
             {
                 var route = strategy.DetermineRoute(
-                    operation.Message, // Use message from serialization result
-                    operation.Headers // Use headers from serialization result
+                    operation.Message,
+                    operation.Headers
                 );
 
                 // Null means this strategy declines; if all decline, the message gets no route and
