@@ -61,7 +61,7 @@ internal class Dispatcher : IDispatchMessages
     /// </summary>
     /// <param name="message">Message to be processed.</param>
     /// <param name="headers">Message headers to include.</param>
-    /// <param name="AtomicContext">Atomic AtomicContext to perform atomic operations in.</param>
+    /// <param name="AtomicContext">Atomic context to perform atomic operations in.</param>
     /// <returns>A <see cref="Task"/> representing the ongoing process.</returns>
     public Task Dispatch(object message, IDictionary<string, string> headers, AtomicContext AtomicContext)
     {
@@ -81,7 +81,7 @@ internal class Dispatcher : IDispatchMessages
     /// </summary>
     /// <param name="message">Message to be processed.</param>
     /// <param name="headers">Message headers to include.</param>
-    /// <param name="AtomicContext">Atomic AtomicContext to perform atomic operations in.</param>
+    /// <param name="AtomicContext">Atomic context to perform atomic operations in.</param>
     /// <param name="cancellationToken">A cancellation token for the dispatch operation.</param>
     /// <returns>A <see cref="Task"/> representing the ongoing process.</returns>
     public Task Dispatch(object message, IDictionary<string, string> headers, AtomicContext AtomicContext, CancellationToken cancellationToken)
@@ -139,7 +139,7 @@ internal class Dispatcher : IDispatchMessages
     /// </summary>
     /// <param name="messages">Messages to be processed.</param>
     /// <param name="headers">Message headers to include.</param>
-    /// <param name="AtomicContext">Atomic AtomicContext to perform atomic operations in.</param>
+    /// <param name="AtomicContext">Atomic context to perform atomic operations in.</param>
     /// <returns>A <see cref="Task"/> representing the ongoing process.</returns>
     public Task Dispatch(IEnumerable<object> messages, IDictionary<string, string> headers, AtomicContext AtomicContext)
     {
@@ -159,7 +159,7 @@ internal class Dispatcher : IDispatchMessages
     /// </summary>
     /// <param name="messages">Messages to be processed.</param>
     /// <param name="headers">Message headers to include.</param>
-    /// <param name="AtomicContext">Atomic AtomicContext to perform atomic operations in.</param>
+    /// <param name="AtomicContext">Atomic context to perform atomic operations in.</param>
     /// <param name="cancellationToken">A cancellation token for the dispatch operation.</param>
     /// <returns>A <see cref="Task"/> representing the ongoing process.</returns>
     public Task Dispatch(IEnumerable<object> messages, IDictionary<string, string> headers, AtomicContext AtomicContext, CancellationToken cancellationToken)

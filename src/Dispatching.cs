@@ -6,8 +6,8 @@ namespace FenneTec.Runtime.AtomicProcessing;
 
 public static class ImmediateDispatchingPipelineHandlerRuntimeExtensions
 {
-    public static IDispatchMessages GetDispatcher(HandlerRuntime runtime, ImmediateDispatchingPipelineConfiguration extensionPoint)
-        => new Dispatcher(extensionPoint.BuildServiceProvider().GetService<DispatchingPipeline>()!);
+    public static IDispatchMessages GetDispatcher(HandlerRuntime runtime, ImmediateDispatchingPipelineConfiguration configuration)
+        => new Dispatcher(configuration.BuildServiceProvider().GetService<DispatchingPipeline>()!);
 }
 
 public class RoutingExtensionPoint : ImmediateDispatchingPipelineConfigurationExtensionPoint

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace FenneTec.Runtime.AtomicProcessing;
 
 /// <summary>
-/// A routing strategy allow for the determination of message destinaations.
+/// A routing strategy allows for the determination of message destinations.
 /// </summary>
 public interface IRoutingStrategy
 {

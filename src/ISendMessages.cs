@@ -13,7 +13,7 @@ public interface ISendMessages
     /// </summary>
     /// <param name="destination">Destination to send messages to.</param>
     /// <param name="routingOperations">Messages to send.</param>
-    /// <param name="AtomicContext">Atomic AtomicContext provider, or null if none.</param>
+    /// <param name="AtomicContext">Atomic context, or null if none.</param>
     /// <returns>A task that represents the asynchronous operation.</returns>
     Task SendAsync(IDestination destination, IEnumerable<RoutingOperation> routingOperations, AtomicContext AtomicContext);
 }
